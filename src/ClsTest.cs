@@ -1,0 +1,11 @@
+namespace CommonClass
+{
+    /// <summary>
+    /// Declares no members, so an instance carries no data.
+    /// </summary>
+    public class ClsTest
+    {
+
+    }
+
+}
