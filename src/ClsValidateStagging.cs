@@ -45,14 +45,14 @@ namespace CommonClass
                 
                 // The table wraps every row gathered by FnMandatoryValidate under a two-row
                 // header, placed after the style block already held in StrTable.
-                StrTable = StrTable +"<table class='table table-bordered tabled-hover' cellspacing='0' id='tblData'><thead><tr><th colspan='3'>Validation Error(s)</th></tr><tr><th>Error No.</th><th>Sheet Name/Form</th><th>Error Description.</th></tr>"+ StrTableRow + "</table>";
+                string StrLocTable = StrTable +"<table class='table table-bordered tabled-hover' cellspacing='0' id='tblData'><thead><tr><th colspan='3'>Validation Error(s)</th></tr><tr><th>Error No.</th><th>Sheet Name/Form</th><th>Error Description.</th></tr>"+ StrTableRow + "</table>";
                 // File.Create replaces any existing file of that name. StreamWriter writes UTF-8
                 // without a byte order mark, and disposing it also closes oFs.
                 using (FileStream oFs = File.Create(ErrorFilePath + "\\" + ErrorFileName))
                 {
                     using (StreamWriter oSw = new StreamWriter(oFs))
                     {
-                        oSw.Write(StrTable);
+                        oSw.Write(StrLocTable);
                     }
                 }
                 return iErrorFlage;
