@@ -266,11 +266,16 @@ namespace CommonClass
             ObjPar.Value = Date;
 
             IDbCmdijk.Parameters.Add(ObjPar);
-            IntNoRec = IDbCmdijk.ExecuteNonQuery();
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            try
             {
-                ObjIdbconn.Close();
+                IntNoRec = IDbCmdijk.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
 
             return IntNoRec;
@@ -365,32 +370,37 @@ namespace CommonClass
 
 
 
-            // Output values are filled in only once execution completes, so they are read after
-            // this call.
-            IntNoRec = IDbCmdijk.ExecuteNonQuery();
-
-            // Each ref argument is overwritten only when the procedure returns a non-NULL value.
-            // Otherwise it keeps whatever the caller passed in.
-            if (ObjPar6.Value != DBNull.Value)
+            try
             {
-                // Convert.ToInt32 throws FormatException if the returned value is not numeric text
-                // or a number.
-                statusCode = Convert.ToInt32(ObjPar6.Value);
+                // Output values are filled in only once execution completes, so they are read after
+                // this call.
+                IntNoRec = IDbCmdijk.ExecuteNonQuery();
+
+                // Each ref argument is overwritten only when the procedure returns a non-NULL value.
+                // Otherwise it keeps whatever the caller passed in.
+                if (ObjPar6.Value != DBNull.Value)
+                {
+                    // Convert.ToInt32 throws FormatException if the returned value is not numeric text
+                    // or a number.
+                    statusCode = Convert.ToInt32(ObjPar6.Value);
+                }
+
+                if (ObjPar7.Value != DBNull.Value)
+                {
+                    statusMessage = Convert.ToString(ObjPar7.Value);
+                }
+
+                if (ObjPar8.Value != DBNull.Value)
+                {
+                    recordCount = Convert.ToInt32(ObjPar8.Value);
+                }
             }
-
-            if (ObjPar7.Value != DBNull.Value)
+            finally
             {
-                statusMessage = Convert.ToString(ObjPar7.Value);
-            }
-
-            if (ObjPar8.Value != DBNull.Value)
-            {
-                recordCount = Convert.ToInt32(ObjPar8.Value);
-            }
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
-            {
-                ObjIdbconn.Close();
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
 
             return IntNoRec;
@@ -504,11 +514,16 @@ namespace CommonClass
                 ObjIdbconn.Open();
             }
 
-            objValue = IDbCmdijk.ExecuteScalar();
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            try
             {
-                ObjIdbconn.Close();
+                objValue = IDbCmdijk.ExecuteScalar();
+            }
+            finally
+            {
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
             return objValue;
         }
@@ -547,11 +562,16 @@ namespace CommonClass
                 ObjIdbconn.Open();
             }
 
-            objValue = IDbCmd.ExecuteScalar();
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            try
             {
-                ObjIdbconn.Close();
+                objValue = IDbCmd.ExecuteScalar();
+            }
+            finally
+            {
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
             return objValue;
         }
@@ -586,11 +606,16 @@ namespace CommonClass
                 ObjIdbconn.Open();
             }
 
-            IntNoRec = IDbCmdijk.ExecuteNonQuery();
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            try
             {
-                ObjIdbconn.Close();
+                IntNoRec = IDbCmdijk.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
            
             return IntNoRec;
@@ -630,11 +655,16 @@ namespace CommonClass
                 ObjIdbconn.Open();
             }
 
-            IntNoRec = IDbCmd.ExecuteNonQuery();
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            try
             {
-                ObjIdbconn.Close();
+                IntNoRec = IDbCmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
 
             return IntNoRec;
@@ -709,10 +739,12 @@ namespace CommonClass
                 throw new Exception(ex.Message + ex.StackTrace);
                                 
             }
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            finally
             {
-                ObjIdbconn.Close();
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
 
             return ObjLstIntNoRec;
@@ -778,10 +810,12 @@ namespace CommonClass
                 }
                 throw new Exception(ex.Message + ex.StackTrace);
             }
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            finally
             {
-                ObjIdbconn.Close();
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
             return ObjLstIntNoRec;
         }
@@ -1237,11 +1271,16 @@ namespace CommonClass
                 ObjIdbconn.Open();               
             }           
 
-            id = Convert.ToInt32( IDbCmdijk.ExecuteScalar());
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            try
             {
-                ObjIdbconn.Close();
+                id = Convert.ToInt32( IDbCmdijk.ExecuteScalar());
+            }
+            finally
+            {
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
 
             // This addition is unchecked: a max of 2147483647 returns -2147483648.
@@ -1285,11 +1324,16 @@ namespace CommonClass
                 ObjIdbconn.Open();
             }
 
-            IntNoRec = IDbCmdijk.ExecuteNonQuery();
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            try
             {
-                ObjIdbconn.Close();
+                IntNoRec = IDbCmdijk.ExecuteNonQuery();
+            }
+            finally
+            {
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
           
             return IntNoRec;
@@ -1337,39 +1381,44 @@ namespace CommonClass
 
             ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);
             
-            ObjAdap.Fill(objDS);
-
-            // The guard must produce a result set, or Tables[0] does not exist. A single row is
-            // enough to block every statement.
-            if (objDS.Tables[0].Rows.Count > 0)
+            try
             {
-                DicQueryId.Add(-1, null);
+                ObjAdap.Fill(objDS);
 
+                // The guard must produce a result set, or Tables[0] does not exist. A single row is
+                // enough to block every statement.
+                if (objDS.Tables[0].Rows.Count > 0)
+                {
+                    DicQueryId.Add(-1, null);
+
+                    if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                    {
+                        ObjIdbconn.Close();
+                    }
+                
+                    return DicQueryId;
+                }
+
+                List<int> ObjLstIntNoRec = new List<int>();
+                // No transaction wraps these statements. An exception partway through leaves the
+                // earlier statements applied.
+                foreach (string item in ObjLstStrLocQuery)
+                {
+                    IDbCmdijk.CommandText = item;
+                    if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
+                    {
+                        ObjIdbconn.Open();
+                    }
+                    ObjLstIntNoRec.Add(IDbCmdijk.ExecuteNonQuery());                
+                }
+                DicQueryId.Add(1, ObjLstIntNoRec);
+            }
+            finally
+            {
                 if (ObjIdbconn.State == System.Data.ConnectionState.Open)
                 {
                     ObjIdbconn.Close();
                 }
-                
-                return DicQueryId;
-            }
-
-            List<int> ObjLstIntNoRec = new List<int>();
-            // No transaction wraps these statements. An exception partway through leaves the
-            // earlier statements applied.
-            foreach (string item in ObjLstStrLocQuery)
-            {
-                IDbCmdijk.CommandText = item;
-                if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
-                {
-                    ObjIdbconn.Open();
-                }
-                ObjLstIntNoRec.Add(IDbCmdijk.ExecuteNonQuery());                
-            }
-            DicQueryId.Add(1, ObjLstIntNoRec);
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
-            {
-                ObjIdbconn.Close();
             }
 
             return DicQueryId;
@@ -1401,114 +1450,119 @@ namespace CommonClass
             }
 
             IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            foreach (ClsConditionalQuery objConQue in ObjDicStrStrLocQueries)
+            try
             {
-                IDbCmdijk.Connection = ObjIdbconn;
-                
-                // An item with a condition query only records an entry when that query returns
-                // rows. When it returns none, nothing is added and its statements are not run in
-                // this pass.
-                if (objConQue.PropPubStrCondQuery != null)
+                foreach (ClsConditionalQuery objConQue in ObjDicStrStrLocQueries)
                 {
-                    IDbCmdijk.CommandText = objConQue.PropPubStrCondQuery;
-                    // The connection is opened before Fill, so Fill leaves it open. The statements
-                    // that follow then run on that same connection.
-                    if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
+                    IDbCmdijk.Connection = ObjIdbconn;
+                
+                    // An item with a condition query only records an entry when that query returns
+                    // rows. When it returns none, nothing is added and its statements are not run in
+                    // this pass.
+                    if (objConQue.PropPubStrCondQuery != null)
                     {
-                        ObjIdbconn.Open();
-                    }
-                    DataSet objDS = new DataSet();
-                    System.Data.Common.DbDataAdapter ObjAdap;
-
-                    ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);
-                    
-                    ObjAdap.Fill(objDS);
-                    // Any row at all counts as the condition being met. The row values are never
-                    // read.
-                    if (objDS.Tables[0].Rows.Count > 0)
-                    {
-                        ObjLstCondRtnQueries.Add(new ClsConditionalReturn { PropPubStrQueryId = objConQue.PropPubStrQueryId, PropPubIntQueryStatus = -1, PropPubIntNoOfRowsAffected = null });
-                        continue;
-                    }
-                    continue;
-                }
-
-                List<int> ObjLstIntNoRec = new List<int>();
-                // Immediate mode: statements of an item without a condition query run as soon as
-                // the item is reached, in list order. Their counts are collected, but no entry is
-                // added for the item.
-                if (ObjBoolInsertSatisfiedQueries)
-                {                    
-                    foreach (string strQueryAtomic in objConQue.PropPubStrExeQuery)
-                    {
-                        IDbCmdijk.CommandText = strQueryAtomic;
-
+                        IDbCmdijk.CommandText = objConQue.PropPubStrCondQuery;
+                        // The connection is opened before Fill, so Fill leaves it open. The statements
+                        // that follow then run on that same connection.
                         if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
                         {
                             ObjIdbconn.Open();
                         }
-                        ObjLstIntNoRec.Add(IDbCmdijk.ExecuteNonQuery());
-                    }
-                    continue;
-                }
-                else
-                {
-                    // Deferred mode: a status 0 entry with an empty count list is recorded, and
-                    // execution waits for the all-or-nothing check below.
-                    ObjLstCondRtnQueries.Add(new ClsConditionalReturn { PropPubStrQueryId = objConQue.PropPubStrQueryId, PropPubIntQueryStatus = 0, PropPubIntNoOfRowsAffected = ObjLstIntNoRec });
-                }
-            }
+                        DataSet objDS = new DataSet();
+                        System.Data.Common.DbDataAdapter ObjAdap;
 
-            if (ObjBoolInsertSatisfiedQueries == false)
-            {
-                List<ClsConditionalReturn> objtemp = new List<ClsConditionalReturn>();
-                
-                // All-or-nothing check. It passes only when every recorded entry has status 0,
-                // which is also true when nothing was recorded (0 == 0). Example: A has a
-                // condition that returns no rows and B has none. The list is [B:0], so every
-                // item's statements run and the result is [A:1, B:1]. If A's condition returned 2
-                // rows, the list would be [A:-1, B:0] and nothing would be executed.
-                if (ObjLstCondRtnQueries.Where(dr => dr.PropPubIntQueryStatus == 0).Count() == ObjLstCondRtnQueries.Count())
-                {
-                    // This loop runs the statements of every item, including items that have a
-                    // condition query. Each item is reported with status 1 and its per-statement
-                    // counts.
-                    foreach (ClsConditionalQuery objConQue in ObjDicStrStrLocQueries)
-                    {
-                        List<int> ObjLstIntNoRec = new List<int>();
+                        ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);
+                    
+                        ObjAdap.Fill(objDS);
+                        // Any row at all counts as the condition being met. The row values are never
+                        // read.
+                        if (objDS.Tables[0].Rows.Count > 0)
+                        {
+                            ObjLstCondRtnQueries.Add(new ClsConditionalReturn { PropPubStrQueryId = objConQue.PropPubStrQueryId, PropPubIntQueryStatus = -1, PropPubIntNoOfRowsAffected = null });
+                            continue;
+                        }
+                        continue;
+                    }
+
+                    List<int> ObjLstIntNoRec = new List<int>();
+                    // Immediate mode: statements of an item without a condition query run as soon as
+                    // the item is reached, in list order. Their counts are collected, but no entry is
+                    // added for the item.
+                    if (ObjBoolInsertSatisfiedQueries)
+                    {                    
                         foreach (string strQueryAtomic in objConQue.PropPubStrExeQuery)
                         {
                             IDbCmdijk.CommandText = strQueryAtomic;
+
                             if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
                             {
                                 ObjIdbconn.Open();
                             }
                             ObjLstIntNoRec.Add(IDbCmdijk.ExecuteNonQuery());
                         }
-                        objtemp.Add(new ClsConditionalReturn { PropPubStrQueryId = objConQue.PropPubStrQueryId, PropPubIntQueryStatus = 1, PropPubIntNoOfRowsAffected = ObjLstIntNoRec });                        
+                        continue;
                     }
-                    if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                    else
                     {
-                        ObjIdbconn.Close();
+                        // Deferred mode: a status 0 entry with an empty count list is recorded, and
+                        // execution waits for the all-or-nothing check below.
+                        ObjLstCondRtnQueries.Add(new ClsConditionalReturn { PropPubStrQueryId = objConQue.PropPubStrQueryId, PropPubIntQueryStatus = 0, PropPubIntNoOfRowsAffected = ObjLstIntNoRec });
                     }
-                    return objtemp;
                 }
-                else
+
+                if (ObjBoolInsertSatisfiedQueries == false)
                 {
-                    if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                    List<ClsConditionalReturn> objtemp = new List<ClsConditionalReturn>();
+                
+                    // All-or-nothing check. It passes only when every recorded entry has status 0,
+                    // which is also true when nothing was recorded (0 == 0). Example: A has a
+                    // condition that returns no rows and B has none. The list is [B:0], so every
+                    // item's statements run and the result is [A:1, B:1]. If A's condition returned 2
+                    // rows, the list would be [A:-1, B:0] and nothing would be executed.
+                    if (ObjLstCondRtnQueries.Where(dr => dr.PropPubIntQueryStatus == 0).Count() == ObjLstCondRtnQueries.Count())
                     {
-                        ObjIdbconn.Close();
+                        // This loop runs the statements of every item, including items that have a
+                        // condition query. Each item is reported with status 1 and its per-statement
+                        // counts.
+                        foreach (ClsConditionalQuery objConQue in ObjDicStrStrLocQueries)
+                        {
+                            List<int> ObjLstIntNoRec = new List<int>();
+                            foreach (string strQueryAtomic in objConQue.PropPubStrExeQuery)
+                            {
+                                IDbCmdijk.CommandText = strQueryAtomic;
+                                if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
+                                {
+                                    ObjIdbconn.Open();
+                                }
+                                ObjLstIntNoRec.Add(IDbCmdijk.ExecuteNonQuery());
+                            }
+                            objtemp.Add(new ClsConditionalReturn { PropPubStrQueryId = objConQue.PropPubStrQueryId, PropPubIntQueryStatus = 1, PropPubIntNoOfRowsAffected = ObjLstIntNoRec });                        
+                        }
+                        if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                        {
+                            ObjIdbconn.Close();
+                        }
+                        return objtemp;
                     }
-                    // Returned unchanged, with nothing executed, so callers can see which items
-                    // had status -1.
-                    return ObjLstCondRtnQueries;
+                    else
+                    {
+                        if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                        {
+                            ObjIdbconn.Close();
+                        }
+                        // Returned unchanged, with nothing executed, so callers can see which items
+                        // had status -1.
+                        return ObjLstCondRtnQueries;
+                    }
+
                 }
-
             }
-
-            if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+            finally
             {
-                ObjIdbconn.Close();
+                if (ObjIdbconn.State == System.Data.ConnectionState.Open)
+                {
+                    ObjIdbconn.Close();
+                }
             }
            
             return ObjLstCondRtnQueries;
