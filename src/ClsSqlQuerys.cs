@@ -1457,8 +1457,8 @@ namespace CommonClass
                     IDbCmdijk.Connection = ObjIdbconn;
                 
                     // An item with a condition query only records an entry when that query returns
-                    // rows. When it returns none, nothing is added and its statements are not run in
-                    // this pass.
+                    // rows. When it returns none, nothing is added; immediate mode runs its statements
+                    // below, and deferred mode leaves them to the all-or-nothing pass.
                     if (objConQue.PropPubStrCondQuery != null)
                     {
                         IDbCmdijk.CommandText = objConQue.PropPubStrCondQuery;
@@ -1481,13 +1481,16 @@ namespace CommonClass
                             ObjLstCondRtnQueries.Add(new ClsConditionalReturn { PropPubStrQueryId = objConQue.PropPubStrQueryId, PropPubIntQueryStatus = -1, PropPubIntNoOfRowsAffected = null });
                             continue;
                         }
-                        continue;
+                        if (!ObjBoolInsertSatisfiedQueries)
+                        {
+                            continue;
+                        }
                     }
 
                     List<int> ObjLstIntNoRec = new List<int>();
-                    // Immediate mode: statements of an item without a condition query run as soon as
-                    // the item is reached, in list order. Their counts are collected, but no entry is
-                    // added for the item.
+                    // Immediate mode: statements of an item without a condition query, or whose
+                    // condition query returned no row, run as soon as the item is reached, in list
+                    // order. Their counts are collected, but no entry is added for the item.
                     if (ObjBoolInsertSatisfiedQueries)
                     {                    
                         foreach (string strQueryAtomic in objConQue.PropPubStrExeQuery)

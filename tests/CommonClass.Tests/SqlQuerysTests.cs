@@ -151,18 +151,19 @@ namespace CommonClass.Tests
         }
 
         [Fact]
-        public void ConditionalBatch_ImmediateRunsUnguardedItemsAndReportsBlockedOnes()
+        public void ConditionalBatch_ImmediateRunsItemsThatPassAndReportsBlockedOnes()
         {
             Run("drop table if exists cc_now", "create table cc_now (Id int)", "insert into cc_now values (9)");
             List<ClsConditionalQuery> ObjLstItems = new List<ClsConditionalQuery>
             {
                 new ClsConditionalQuery { PropPubStrQueryId = "A", PropPubStrCondQuery = "select Id from cc_now where Id = 9", PropPubStrExeQuery = new List<string> { "insert into cc_now values (1)" } },
-                new ClsConditionalQuery { PropPubStrQueryId = "B", PropPubStrExeQuery = new List<string> { "insert into cc_now values (2)" } }
+                new ClsConditionalQuery { PropPubStrQueryId = "B", PropPubStrExeQuery = new List<string> { "insert into cc_now values (2)" } },
+                new ClsConditionalQuery { PropPubStrQueryId = "C", PropPubStrCondQuery = "select Id from cc_now where Id = 8", PropPubStrExeQuery = new List<string> { "insert into cc_now values (3)" } }
             };
 
             List<ClsConditionalReturn> ObjResult = ObjSql.FunPubConditionalExecuteNonQuery(ObjLstItems, true);
             Assert.Equal(new[] { "A:-1" }, ObjResult.Select(r => r.PropPubStrQueryId + ":" + r.PropPubIntQueryStatus));
-            Assert.Equal(new[] { "2", "9" }, ObjSql.FunPubStaReturnDataSet("select Id from cc_now order by Id").Tables[0].AsEnumerable().Select(dr => dr["Id"].ToString()));
+            Assert.Equal(new[] { "2", "3", "9" }, ObjSql.FunPubStaReturnDataSet("select Id from cc_now order by Id").Tables[0].AsEnumerable().Select(dr => dr["Id"].ToString()));
         }
     }
 }
