@@ -1239,8 +1239,7 @@ namespace CommonClass
 
         /// <summary>
         /// Returns MAX(ColumnName) + 1 as read at this moment, for example max 41 → 42. Nothing
-        /// reserves the value. On an empty table MAX yields NULL, and Convert.ToInt32(DBNull.Value)
-        /// throws InvalidCastException, so the table needs at least one row.
+        /// reserves the value. An empty table gives 1.
         /// </summary>
         public int FunPubGetNextId(string TableName, string ColumnName)
         {
@@ -1273,7 +1272,8 @@ namespace CommonClass
 
             try
             {
-                id = Convert.ToInt32( IDbCmdijk.ExecuteScalar());
+                object ObjMaxId = IDbCmdijk.ExecuteScalar();
+                id = ObjMaxId == DBNull.Value ? 0 : Convert.ToInt32(ObjMaxId);
             }
             finally
             {

@@ -113,7 +113,9 @@ namespace CommonClass.Tests
         [Fact]
         public void GetNextId_IsMaxPlusOne()
         {
-            Run("drop table if exists cc_ids", "create table cc_ids (Id int)", "insert into cc_ids values (7), (41)");
+            Run("drop table if exists cc_ids", "create table cc_ids (Id int)");
+            Assert.Equal(1, ObjSql.FunPubGetNextId("cc_ids", "Id"));
+            Run("insert into cc_ids values (7), (41)");
             Assert.Equal(42, ObjSql.FunPubGetNextId("cc_ids", "Id"));
         }
 
