@@ -28,20 +28,20 @@ namespace CommonClass
         {
             int iErrCount = 0;
             string ErrorFile = ErrorFilePath + ErrorFileName;
-            int iErrorFlage = 0;
+            int iErrorFlag = 0;
             XDocument xmlRecordError = new XDocument(new XDeclaration("1.0", "utf-8", "yes"), new XElement("Document"));
             // Rows from any earlier call on this instance are dropped, and numbering restarts at 1
             // because iErrCount is local.
             StrTableRow = "";
-            XDocument ObjAdditionalConfgFile = XDocument.Load(ConfigurationSettings.AppSettings["RepositoryPath"] + ConfigurationSettings.AppSettings["XmlDataBasePath"] + "\\ValidationConfiguration.xml");
+            XDocument ObjXDocValConfig = XDocument.Load(ConfigurationSettings.AppSettings["RepositoryPath"] + ConfigurationSettings.AppSettings["XmlDataBasePath"] + "\\ValidationConfiguration.xml");
             // Staging data sits in a folder per form. No separator is added between
             // XmlDataBasePath and FormId, so XmlDataBasePath must end with one. A missing file
             // makes XDocument.Load throw.
             XDocument ObjXDocStagging = XDocument.Load(ConfigurationSettings.AppSettings["RepositoryPath"] + ConfigurationSettings.AppSettings["XmlDataBasePath"] + FormId + "\\" + "Staging.xml");
-            FnMandatoryValidate(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+            FnMandatoryValidate(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             if (iErrCount > 0)
             {
-                iErrorFlage = 1;
+                iErrorFlag = 1;
                 
                 // The table wraps every row gathered by FnMandatoryValidate under a two-row
                 // header, placed after the style block already held in StrTable.
@@ -55,10 +55,10 @@ namespace CommonClass
                         oSw.Write(StrLocTable);
                     }
                 }
-                return iErrorFlage;
+                return iErrorFlag;
             }
             else
-                return iErrorFlage;
+                return iErrorFlag;
         }
         /// <summary>
         /// This runs the rule set chosen by FormId and returns only the accumulated &lt;tr&gt;
@@ -72,40 +72,40 @@ namespace CommonClass
             XDocument xmlRecordError = new XDocument(new XDeclaration("1.0", "utf-8", "yes"), new XElement("Document"));
             // This clears rows from any earlier call, as in FnValidateMandatoryStagging.
             StrTableRow = "";
-            XDocument ObjAdditionalConfgFile = XDocument.Load(ConfigurationSettings.AppSettings["RepositoryPath"] + ConfigurationSettings.AppSettings["XmlDataBasePath"] + "\\ValidationConfiguration.xml");
+            XDocument ObjXDocValConfig = XDocument.Load(ConfigurationSettings.AppSettings["RepositoryPath"] + ConfigurationSettings.AppSettings["XmlDataBasePath"] + "\\ValidationConfiguration.xml");
             XDocument ObjXDocStagging = XDocument.Load(ConfigurationSettings.AppSettings["RepositoryPath"] + ConfigurationSettings.AppSettings["XmlDataBasePath"] + FormId + "\\" + "Staging.xml");
             // FormIds 1005 and 1009 share the FIM500 rules. A FormId not listed runs no checks.
             if (FormId == 1007)
             {
-                FnValidateFormFM300(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+                FnValidateFormFM300(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             }
             else if (FormId == 1008)//supervisory data config change area
             {
-                FnValidateFormSUP200(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+                FnValidateFormSUP200(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             }
             else if (FormId == 1002)// fim100 config change area
             {
-                FnValidateFormFIM100(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+                FnValidateFormFIM100(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             }
             else if (FormId == 1005 || FormId == 1009)
             {
-                FnValidateFormFIM500(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+                FnValidateFormFIM500(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             }
             else if (FormId == 1004)
             {
-                FnValidateFormFIM400(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+                FnValidateFormFIM400(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             }
             else if (FormId == 1001)
             {
-                FnValidateFormFIM200(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+                FnValidateFormFIM200(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             }
             else if (FormId == 1008)
             {
-                FnValidateFormSUP200(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+                FnValidateFormSUP200(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             }
             else if (FormId == 1010)
             {
-                FnValidateFormCAR100(ref ObjXDocStagging, ref ObjAdditionalConfgFile, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
+                FnValidateFormCAR100(ref ObjXDocStagging, ref ObjXDocValConfig, ref xmlRecordError, ref iErrCount, ErrorFile, FormId);
             }
             if (iErrCount > 0)
             {
@@ -178,7 +178,7 @@ namespace CommonClass
         public void FnValidateFormFM300(ref XDocument ObjXDocStagging, ref XDocument ObjXDocValConfig, ref XDocument xmlRecordError, ref int iErrCount, string ErrorFile, int FormId)
         {
             string SheetTableName = "";
-            string PEField = "";
+            string ErrMsg = "";
             string val = "";
             string CodeStartsFirst = "";
             string CodeStartsSecond = "";
@@ -192,7 +192,7 @@ namespace CommonClass
             foreach (XElement xeConfig in readConfig)
             {
                 SheetTableName = xeConfig.Attribute("SheetTableName").Value;
-                PEField = xeConfig.Attribute("ErrorMssg").Value;
+                ErrMsg = xeConfig.Attribute("ErrorMssg").Value;
                 val = xeConfig.Attribute("ValType").Value;
                 CodeStartsFirst = xeConfig.Attribute("CodeStartsFirst").Value;
                 CodeStartsSecond = xeConfig.Attribute("CodeStartsSecond").Value;
@@ -221,7 +221,7 @@ namespace CommonClass
                         foreach (var Y in ResultCombined)
                         {
                             iErrCount = iErrCount + 1;
-                            StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + PEField + "|Country :-" + Y.PrimaryField + "</td></tr>";
+                            StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + "|Country :-" + Y.PrimaryField + "</td></tr>";
                         }
                     }
                     #endregion
@@ -240,7 +240,7 @@ namespace CommonClass
                         foreach (var Y in ResultSecond)
                         {
                             iErrCount = iErrCount + 1;
-                            StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + PEField + "|Country :-" + Y.PrimaryField + "</td></tr>";
+                            StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + "|Country :-" + Y.PrimaryField + "</td></tr>";
                         }
                     }
                     #endregion
@@ -265,7 +265,7 @@ namespace CommonClass
                         foreach (var Y in ResultCombined)
                         {
                             iErrCount = iErrCount + 1;
-                            StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + PEField + "|Country :-" + Y.PrimaryField + "</td></tr>";
+                            StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + "|Country :-" + Y.PrimaryField + "</td></tr>";
 
                         }
                     }
@@ -298,15 +298,15 @@ namespace CommonClass
                 if (val == "1")//these work for mandatory checking
                 {
                     #region Mandatory Check on FIM100
-                    var ResultSecond = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // A row fails when the attribute named by Field is blank after trimming. Each
                     // failing staged row gives one error naming its PEField value, so every row
                     // under this PreLnkBaseId must carry both Field and PEField.
-                    var ResultThird = from x in ResultSecond where x.Attribute(Field).Value.ToString().Trim() == "" select x;
-                    var ResultTriplet = (from y in ResultThird select new { PE = WebUtility.HtmlEncode(y.Attribute(PEField).Value) }).ToArray();
-                    if (ResultTriplet.Count() > 0)
+                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Field).Value.ToString().Trim() == "" select x;
+                    var ResultErrorPE = (from y in ResultErrorRows select new { PE = WebUtility.HtmlEncode(y.Attribute(PEField).Value) }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var X in ResultTriplet)
+                        foreach (var X in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + ":-" + Field + "|" + PEField + ":-" + X.PE + "</td></tr>";
@@ -318,16 +318,16 @@ namespace CommonClass
                 {
                     #region Conditional Check
                     string[] Split = Field.Split('|');
-                    var ResultSeventeen = from q in ObjXDocStagging.Descendants("Row") where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultBaseRows = from q in ObjXDocStagging.Descendants("Row") where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // Field holds three attribute names separated by '|', and a row fails only
                     // when all three are blank after trimming. Example: with "A|B|C", A="", B=" ",
                     // C="" fails, while any one filled passes.
-                    var ResultTwenty = from x in ResultSeventeen where x.Attribute(Split[0].ToString()).Value.ToString().Trim() == "" && x.Attribute(Split[1].ToString()).Value.ToString().Trim() == "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() == "" select x;
+                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Split[0].ToString()).Value.ToString().Trim() == "" && x.Attribute(Split[1].ToString()).Value.ToString().Trim() == "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() == "" select x;
 
-                    var ResultEleven = (from y in ResultTwenty select new { PE = y.Attribute(PEField).Value }).ToArray();
-                    if (ResultEleven.Count() > 0)
+                    var ResultErrorPE = (from y in ResultErrorRows select new { PE = y.Attribute(PEField).Value }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var X in ResultEleven)
+                        foreach (var X in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + ":-" + Field + "|" + PEField + ":-" + WebUtility.HtmlEncode(X.PE) + "</td></tr>";
@@ -339,16 +339,16 @@ namespace CommonClass
                 {
                     #region Conditional Check
                     string[] Split = Field.Split('|');
-                    var ResultSeventeen = from q in ObjXDocStagging.Descendants("Row") where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultBaseRows = from q in ObjXDocStagging.Descendants("Row") where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // A row fails when at least two of the three fields named in Field are filled
                     // after trimming. Example: a="x", b="", c="y" fails. Only a="x" filled passes,
                     // and so do three blanks.
-                    var ResultTwenty = from x in ResultSeventeen where (x.Attribute(Split[0].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[0].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") select x;
+                    var ResultErrorRows = from x in ResultBaseRows where (x.Attribute(Split[0].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[0].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") select x;
 
-                    var ResultEleven = (from y in ResultTwenty select new { PE = y.Attribute(PEField).Value }).ToArray();
-                    if (ResultEleven.Count() > 0)
+                    var ResultErrorPE = (from y in ResultErrorRows select new { PE = y.Attribute(PEField).Value }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var X in ResultEleven)
+                        foreach (var X in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + ":-" + Field + "|" + PEField + ":-" + WebUtility.HtmlEncode(X.PE) + "</td></tr>";
@@ -360,14 +360,14 @@ namespace CommonClass
                 {
                     #region Non-Mandatory check ===sheet-1,1.3.3.2
                     string ManField = xeConfig.Attribute("ManField").Value;
-                    var ResultseventTwenty = from q in ObjXDocStagging.Descendants("Row") where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultBaseRows = from q in ObjXDocStagging.Descendants("Row") where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // A row fails when Field is filled but ManField is blank, while a blank Field
                     // requires nothing.
-                    var ResultNinety = from x in ResultseventTwenty where x.Attribute(Field).Value.ToString().Trim() != "" && x.Attribute(ManField).Value.ToString().Trim() == "" select x;
-                    var ResultFifty = (from y in ResultNinety select new { PE = WebUtility.HtmlEncode(y.Attribute(PEField).Value) }).ToArray();
-                    if (ResultFifty.Count() > 0)
+                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Field).Value.ToString().Trim() != "" && x.Attribute(ManField).Value.ToString().Trim() == "" select x;
+                    var ResultErrorPE = (from y in ResultErrorRows select new { PE = WebUtility.HtmlEncode(y.Attribute(PEField).Value) }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var X in ResultFifty)
+                        foreach (var X in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + "|" + PEField + ":-" + X.PE + "</td></tr>";
@@ -404,15 +404,14 @@ namespace CommonClass
                 {
                     #region Non-Mandatory check ===sheet-1
                     string ManField = xeConfig.Attribute("ManField").Value;
-                    var ResultSeventeen = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // This is the same rule as FIM100 ValType 4: a filled Field requires a filled
                     // ManField.
-                    var ResultStringTypeFourSecond = from q in ResultSeventeen where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
-                    var ResultStringTypeFourThird = from x in ResultStringTypeFourSecond select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) };
-                    var ResultStringTypeFourFourth = ResultStringTypeFourThird.ToArray();
-                    if (ResultStringTypeFourFourth.Count() > 0)
+                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
+                    var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var ErFi in ResultStringTypeFourFourth)
+                        foreach (var ErFi in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + ":-" + Field + "|" + PEField + ":-" + ErFi.PE + "</td></tr>";
@@ -430,16 +429,15 @@ namespace CommonClass
                     // list holding "", so a blank Field then matches.
                     List<string> ComField = xeConfig.Attribute("CompareValue").Value.ToString().Split('|').ToList();
                     string Depend = xeConfig.Attribute("DepField").Value.ToString();
-                    var Fifteen = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // A row fails when Field holds a listed value and DepField is filled, so
                     // DepField must stay blank for those values. Example: with CompareValue "A|B",
                     // Field "A" and DepField "1" fails.
-                    var Sixteen = from q in Fifteen where ComField.Contains(q.Attribute(Field).Value.ToString().Trim()) && q.Attribute(Depend).Value.ToString().Trim() != "" select q;
-                    var ResultStringTypeFourThird = from x in Sixteen select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) };
-                    var ResultStringTypeFourFourth = ResultStringTypeFourThird.ToArray();
-                    if (ResultStringTypeFourFourth.Count() > 0)
+                    var ResultErrorRows = from q in ResultBaseRows where ComField.Contains(q.Attribute(Field).Value.ToString().Trim()) && q.Attribute(Depend).Value.ToString().Trim() != "" select q;
+                    var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var ErFi in ResultStringTypeFourFourth)
+                        foreach (var ErFi in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + ":-" + Field + "|" + PEField + ":-" + ErFi.PE + "</td></tr>";
@@ -453,16 +451,15 @@ namespace CommonClass
                     #region Coditional Mandatory
                     List<string> ComField = xeConfig.Attribute("CompareValue").Value.ToString().Split('|').ToList();
                     string Depend = xeConfig.Attribute("DepField").Value.ToString();
-                    var Fifteen = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // This mirrors ValType 2: a row fails when Field holds a listed value and
                     // DepField is blank. Example: with CompareValue "A|B", Field "B" and DepField
                     // "" fails, while Field "C" passes whatever DepField holds.
-                    var Sixteen = from q in Fifteen where ComField.Contains(q.Attribute(Field).Value.ToString().Trim()) && q.Attribute(Depend).Value.ToString().Trim() == "" select q;
-                    var ResultStringTypeFourThird = from x in Sixteen select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) };
-                    var ResultStringTypeFourFourth = ResultStringTypeFourThird.ToArray();
-                    if (ResultStringTypeFourFourth.Count() > 0)
+                    var ResultErrorRows = from q in ResultBaseRows where ComField.Contains(q.Attribute(Field).Value.ToString().Trim()) && q.Attribute(Depend).Value.ToString().Trim() == "" select q;
+                    var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var ErFi in ResultStringTypeFourFourth)
+                        foreach (var ErFi in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + ":-" + Field + "|" + PEField + ":-" + ErFi.PE + "</td></tr>";
@@ -497,13 +494,12 @@ namespace CommonClass
                 {
                     #region Mandatory Check
                     string ManField = xeConfig.Attribute("ManField").Value;
-                    var ResultSeventeen = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
-                    var ResultStringTypeFourSecond = from q in ResultSeventeen where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
-                    var ResultStringTypeFourThird = from x in ResultStringTypeFourSecond select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) };
-                    var ResultStringTypeFourFourth = ResultStringTypeFourThird.ToArray();
-                    if (ResultStringTypeFourFourth.Count() > 0)
+                    var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
+                    var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach(var ErFi in ResultStringTypeFourFourth)
+                        foreach(var ErFi in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + ":-" + Field + "|" + PEField + ":-" + ErFi.PE + "</td></tr>";
@@ -537,14 +533,13 @@ namespace CommonClass
                 {
                     #region Check Cell in Not Null
                     string ManField = xeConfig.Attribute("ManField").Value;
-                    var ResultSeventeen = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
+                    var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // A filled Field requires a filled ManField, the same rule as FIM400.
-                    var ResultStringTypeFourSecond = from q in ResultSeventeen where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
-                    var ResultStringTypeFourThird = from x in ResultStringTypeFourSecond select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) };
-                    var ResultStringTypeFourFourth = ResultStringTypeFourThird.ToArray();
-                    if (ResultStringTypeFourFourth.Count() > 0)
+                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
+                    var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var ErFi in ResultStringTypeFourFourth)
+                        foreach (var ErFi in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrMsg + ":-" + Field + "|" + PEField + ":-" + ErFi.PE + "</td></tr>";
@@ -596,8 +591,8 @@ namespace CommonClass
                     // This counts rows under CountPId whose attribute named by CountCode equals
                     // CountValue exactly. PreLnkBaseId is tested first, so only rows under
                     // CountPId must carry that attribute.
-                    var ResultFour = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == CountPId && dr.Attribute(CountCode).Value == CountValue select dr).Count();
-                    CountResult = Convert.ToDecimal(ResultFour);
+                    var ResultCount = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == CountPId && dr.Attribute(CountCode).Value == CountValue select dr).Count();
+                    CountResult = Convert.ToDecimal(ResultCount);
                     // The two summary values, with a blank taken as 0, must add up to the number
                     // of rows counted under CountPId. Example: "3" and "" give 3, so three counted
                     // rows pass and four fail. Decimal equality ignores scale, so "3.0" also
@@ -617,10 +612,10 @@ namespace CommonClass
                     // Here SummationFieldCode is used whole as one Code rather than split. The
                     // single summary value must equal the count, and a missing summary row throws
                     // as in ValType 1.
-                    var ResultFourteen = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == SummationPId && dr.Attribute("Code").Value == SummationFieldCode select dr).Attributes("Value").FirstOrDefault().Value;
-                    var ResultSixteen = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == CountPId && dr.Attribute(CountCode).Value == CountValue select dr).Count();
-                    CountResult = Convert.ToDecimal(ResultSixteen);
-                    if (CountResult != Convert.ToDecimal(ResultFourteen.Trim() == "" ? "0" : ResultFourteen))
+                    var ResultSummation = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == SummationPId && dr.Attribute("Code").Value == SummationFieldCode select dr).Attributes("Value").FirstOrDefault().Value;
+                    var ResultCount = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == CountPId && dr.Attribute(CountCode).Value == CountValue select dr).Count();
+                    CountResult = Convert.ToDecimal(ResultCount);
+                    if (CountResult != Convert.ToDecimal(ResultSummation.Trim() == "" ? "0" : ResultSummation))
                     {
                         iErrCount = iErrCount + 1;
                         StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrorMssg + "</td></tr>";
@@ -662,8 +657,8 @@ namespace CommonClass
                     FieldADD = SummationFieldCode.Split('|');
                     var ResultOne = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == SummationPId && dr.Attribute("Code").Value == FieldADD[0] select dr).Attributes("Value").FirstOrDefault().Value;
                     var ResultTwo = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == SummationPId && dr.Attribute("Code").Value == FieldADD[1] select dr).Attributes("Value").FirstOrDefault().Value;
-                    var ResultFour = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == CountPId && dr.Attribute(CountCode).Value == CountValue select dr).Count();
-                    CountResult = Convert.ToDecimal(ResultFour);
+                    var ResultCount = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == CountPId && dr.Attribute(CountCode).Value == CountValue select dr).Count();
+                    CountResult = Convert.ToDecimal(ResultCount);
                     if (CountResult != (Convert.ToDecimal(ResultOne.Trim() == "" ? "0" : ResultOne) + Convert.ToDecimal(ResultTwo.Trim() == "" ? "0" : ResultTwo)))
                     {
                         iErrCount = iErrCount + 1;
@@ -676,10 +671,10 @@ namespace CommonClass
                     #region check ADD field value logim in Summary Sheet
                     decimal CountResult = 0;
                     FieldADD = SummationFieldCode.Split('|');
-                    var ResultFourteen = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == SummationPId && dr.Attribute("Code").Value == SummationFieldCode select dr).Attributes("Value").FirstOrDefault().Value;
-                    var ResultSixteen = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == CountPId && dr.Attribute(CountCode).Value == CountValue select dr).Count();
-                    CountResult = Convert.ToDecimal(ResultSixteen);
-                    if (CountResult != Convert.ToDecimal(ResultFourteen.Trim() == "" ? "0" : ResultFourteen))
+                    var ResultSummation = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == SummationPId && dr.Attribute("Code").Value == SummationFieldCode select dr).Attributes("Value").FirstOrDefault().Value;
+                    var ResultCount = (from dr in readStagFile where dr.Attribute("PreLnkBaseId").Value == CountPId && dr.Attribute(CountCode).Value == CountValue select dr).Count();
+                    CountResult = Convert.ToDecimal(ResultCount);
+                    if (CountResult != Convert.ToDecimal(ResultSummation.Trim() == "" ? "0" : ResultSummation))
                     {
                         iErrCount = iErrCount + 1;
                         StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + ErrorMssg + "</td></tr>";
@@ -756,9 +751,9 @@ namespace CommonClass
                     // rows are read only from Group elements carrying it. An instrument named only
                     // outside a Group therefore has no rows and always fails here. Duplicate names
                     // are removed, and all Groups that share a name are checked together.
-                    List<string> stringpanel1 = (from m in ObjXDocStagging.Descendants().Attributes("INSTRUMENT") select m.Value).Distinct().ToList();
+                    List<string> LstInstruments = (from m in ObjXDocStagging.Descendants().Attributes("INSTRUMENT") select m.Value).Distinct().ToList();
                     IEnumerable<XElement> stagValue = from q in ObjXDocStagging.Descendants("Group") where q.Attribute("INSTRUMENT") != null select q;
-                    foreach (string StrInst in stringpanel1)
+                    foreach (string StrInst in LstInstruments)
                     {
                         bool tFlag = false;
                         foreach (XElement Xe in stagValue.Where(q => q.Attribute("INSTRUMENT").Value == StrInst).Descendants("Row"))
@@ -783,9 +778,9 @@ namespace CommonClass
                 {
                     SheetTableName = xeConfig.Attribute("SheetTableName").Value;
                     ErrorMssg = xeConfig.Attribute("ErrorMssg").Value;
-                    List<string> stringpanel1 = (from m in ObjXDocStagging.Descendants().Attributes("INSTRUMENT") select m.Value).Distinct().ToList();
+                    List<string> LstInstruments = (from m in ObjXDocStagging.Descendants().Attributes("INSTRUMENT") select m.Value).Distinct().ToList();
                     IEnumerable<XElement> stagValue = from q in ObjXDocStagging.Descendants("Group") where q.Attribute("INSTRUMENT") != null select q;
-                    foreach (string StrInst in stringpanel1)
+                    foreach (string StrInst in LstInstruments)
                     {
                         // tFlag is never reset within an instrument. If several flag rows exist,
                         // any one that passes makes the instrument pass, and strDetail keeps the
@@ -845,9 +840,9 @@ namespace CommonClass
                     PreLnkBaseId = xeConfig.Attribute("PreLnkBaseId").Value;
                     SheetTableName = xeConfig.Attribute("SheetTableName").Value;
                     ErrorMssg = xeConfig.Attribute("ErrorMssg").Value;
-                    List<string> stringpanel1 = (from m in ObjXDocStagging.Descendants().Attributes("INSTRUMENT") select m.Value).Distinct().ToList();
+                    List<string> LstInstruments = (from m in ObjXDocStagging.Descendants().Attributes("INSTRUMENT") select m.Value).Distinct().ToList();
                     IEnumerable<XElement> stagValue = from q in ObjXDocStagging.Descendants("Group") where q.Attribute("INSTRUMENT") != null select q;
-                    foreach (string StrInst in stringpanel1)
+                    foreach (string StrInst in LstInstruments)
                     {
                         bool tFlag = false;
                         foreach (XElement Xe in stagValue.Where(q => q.Attribute("INSTRUMENT").Value == StrInst).Descendants("Row"))
@@ -865,16 +860,16 @@ namespace CommonClass
                                 // fails. Any other flag text, including "True", fails.
                                 if (strVal.Trim() == "true")
                                 {
-                                    string[] str1Element = CodeGroup.Split('|');
+                                    string[] arrCodeGroup = CodeGroup.Split('|');
 
-                                    for (int i = 0; i < str1Element.Length; i++)
+                                    for (int i = 0; i < arrCodeGroup.Length; i++)
                                     {
                                         // Every code listed in CodeGroup must exist as a Row with
                                         // this PreLnkBaseId in the instrument's Groups. Otherwise
                                         // FirstOrDefault returns null and reading sVal throws
                                         // NullReferenceException. Only the first matching row per
                                         // code is read.
-                                        var strFinal = (from xe in stagValue.Where(q => q.Attribute("INSTRUMENT").Value == StrInst).Descendants("Row").Where(q => q.Attribute("PreLnkBaseId").Value == PreLnkBaseId) where xe.Attribute("Code") != null && xe.Attribute("Code").Value == str1Element[i] select new { sVal = xe.Attribute("Value").Value }).FirstOrDefault();
+                                        var strFinal = (from xe in stagValue.Where(q => q.Attribute("INSTRUMENT").Value == StrInst).Descendants("Row").Where(q => q.Attribute("PreLnkBaseId").Value == PreLnkBaseId) where xe.Attribute("Code") != null && xe.Attribute("Code").Value == arrCodeGroup[i] select new { sVal = xe.Attribute("Value").Value }).FirstOrDefault();
                                         if (strFinal.sVal.Trim() != "")
                                         {
                                             tFlag = true;
@@ -884,13 +879,13 @@ namespace CommonClass
                                 }
                                 else if (strVal.Trim() == "false" || strVal.Trim() == "")
                                 {
-                                    string[] str1Element = CodeGroup.Split('|');
+                                    string[] arrCodeGroup = CodeGroup.Split('|');
                                     // This branch starts as passing and flips to failing at the
                                     // first filled code, the reverse of the "true" branch.
                                     tFlag = true;
-                                    for (int i = 0; i < str1Element.Length; i++)
+                                    for (int i = 0; i < arrCodeGroup.Length; i++)
                                     {
-                                        var strFinal = (from xe in stagValue.Where(q => q.Attribute("INSTRUMENT").Value == StrInst).Descendants("Row").Where(q => q.Attribute("PreLnkBaseId").Value == PreLnkBaseId) where xe.Attribute("Code") != null && xe.Attribute("Code").Value == str1Element[i] select new { sVal = xe.Attribute("Value").Value }).FirstOrDefault();
+                                        var strFinal = (from xe in stagValue.Where(q => q.Attribute("INSTRUMENT").Value == StrInst).Descendants("Row").Where(q => q.Attribute("PreLnkBaseId").Value == PreLnkBaseId) where xe.Attribute("Code") != null && xe.Attribute("Code").Value == arrCodeGroup[i] select new { sVal = xe.Attribute("Value").Value }).FirstOrDefault();
                                         if (strFinal.sVal.Trim() != "")
                                         {
                                             tFlag = false;
@@ -916,13 +911,13 @@ namespace CommonClass
                     string Field = xeConfig.Attribute("Field").Value;
                     // This is the same per-row blank-field rule as FIM100 ValType 1, applied to
                     // rows under the configured PreLnkBaseId.
-                    var ResultStringTypeFourThird3 = (from q in ObjXDocStagging.Descendants("Row")
+                    var ResultErrorPE = (from q in ObjXDocStagging.Descendants("Row")
                                                       where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId
                                                       select q).Where(x => x.Attribute(Field).Value.ToString().Trim() == "")
                                                            .Select(x => new { PrimaryField = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
-                    if (ResultStringTypeFourThird3.Count() > 0)
+                    if (ResultErrorPE.Count() > 0)
                     {
-                        foreach (var X in ResultStringTypeFourThird3)
+                        foreach (var X in ResultErrorPE)
                         {
                             iErrCount = iErrCount + 1;
                             StrTableRow = StrTableRow + "<tr><td>" + iErrCount.ToString() + "</td><td>" + SheetTableName + "</td><td>" + Field + ":" + ErrorMssg + "|" + PEField + ":" + X.PrimaryField;
