@@ -302,7 +302,7 @@ namespace CommonClass
                     // A row fails when the attribute named by Field is blank after trimming. Each
                     // failing staged row gives one error naming its PEField value, so every row
                     // under this PreLnkBaseId must carry both Field and PEField.
-                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Field).Value.ToString().Trim() == "" select x;
+                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Field).Value.Trim() == "" select x;
                     var ResultErrorPE = (from y in ResultErrorRows select new { PE = WebUtility.HtmlEncode(y.Attribute(PEField).Value) }).ToArray();
                     if (ResultErrorPE.Count() > 0)
                     {
@@ -322,7 +322,7 @@ namespace CommonClass
                     // Field holds three attribute names separated by '|', and a row fails only
                     // when all three are blank after trimming. Example: with "A|B|C", A="", B=" ",
                     // C="" fails, while any one filled passes.
-                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Split[0].ToString()).Value.ToString().Trim() == "" && x.Attribute(Split[1].ToString()).Value.ToString().Trim() == "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() == "" select x;
+                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Split[0]).Value.Trim() == "" && x.Attribute(Split[1]).Value.Trim() == "" && x.Attribute(Split[2]).Value.Trim() == "" select x;
 
                     var ResultErrorPE = (from y in ResultErrorRows select new { PE = y.Attribute(PEField).Value }).ToArray();
                     if (ResultErrorPE.Count() > 0)
@@ -343,7 +343,7 @@ namespace CommonClass
                     // A row fails when at least two of the three fields named in Field are filled
                     // after trimming. Example: a="x", b="", c="y" fails. Only a="x" filled passes,
                     // and so do three blanks.
-                    var ResultErrorRows = from x in ResultBaseRows where (x.Attribute(Split[0].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[0].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") || (x.Attribute(Split[1].ToString()).Value.ToString().Trim() != "" && x.Attribute(Split[2].ToString()).Value.ToString().Trim() != "") select x;
+                    var ResultErrorRows = from x in ResultBaseRows where (x.Attribute(Split[0]).Value.Trim() != "" && x.Attribute(Split[1]).Value.Trim() != "") || (x.Attribute(Split[0]).Value.Trim() != "" && x.Attribute(Split[2]).Value.Trim() != "") || (x.Attribute(Split[1]).Value.Trim() != "" && x.Attribute(Split[2]).Value.Trim() != "") || (x.Attribute(Split[1]).Value.Trim() != "" && x.Attribute(Split[2]).Value.Trim() != "") select x;
 
                     var ResultErrorPE = (from y in ResultErrorRows select new { PE = y.Attribute(PEField).Value }).ToArray();
                     if (ResultErrorPE.Count() > 0)
@@ -363,7 +363,7 @@ namespace CommonClass
                     var ResultBaseRows = from q in ObjXDocStagging.Descendants("Row") where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // A row fails when Field is filled but ManField is blank, while a blank Field
                     // requires nothing.
-                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Field).Value.ToString().Trim() != "" && x.Attribute(ManField).Value.ToString().Trim() == "" select x;
+                    var ResultErrorRows = from x in ResultBaseRows where x.Attribute(Field).Value.Trim() != "" && x.Attribute(ManField).Value.Trim() == "" select x;
                     var ResultErrorPE = (from y in ResultErrorRows select new { PE = WebUtility.HtmlEncode(y.Attribute(PEField).Value) }).ToArray();
                     if (ResultErrorPE.Count() > 0)
                     {
@@ -407,7 +407,7 @@ namespace CommonClass
                     var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // This is the same rule as FIM100 ValType 4: a filled Field requires a filled
                     // ManField.
-                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
+                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.Trim() != "" && q.Attribute(ManField).Value.Trim() == "" select q;
                     var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
                     if (ResultErrorPE.Count() > 0)
                     {
@@ -427,13 +427,13 @@ namespace CommonClass
                     // value is matched exactly and case-sensitively against the list items, and
                     // the items themselves are not trimmed. An empty CompareValue gives a one-item
                     // list holding "", so a blank Field then matches.
-                    List<string> ComField = xeConfig.Attribute("CompareValue").Value.ToString().Split('|').ToList();
-                    string Depend = xeConfig.Attribute("DepField").Value.ToString();
+                    List<string> ComField = xeConfig.Attribute("CompareValue").Value.Split('|').ToList();
+                    string Depend = xeConfig.Attribute("DepField").Value;
                     var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // A row fails when Field holds a listed value and DepField is filled, so
                     // DepField must stay blank for those values. Example: with CompareValue "A|B",
                     // Field "A" and DepField "1" fails.
-                    var ResultErrorRows = from q in ResultBaseRows where ComField.Contains(q.Attribute(Field).Value.ToString().Trim()) && q.Attribute(Depend).Value.ToString().Trim() != "" select q;
+                    var ResultErrorRows = from q in ResultBaseRows where ComField.Contains(q.Attribute(Field).Value.Trim()) && q.Attribute(Depend).Value.Trim() != "" select q;
                     var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
                     if (ResultErrorPE.Count() > 0)
                     {
@@ -449,13 +449,13 @@ namespace CommonClass
                 if (val == "3")//for Coditional Mandatory
                 {
                     #region Coditional Mandatory
-                    List<string> ComField = xeConfig.Attribute("CompareValue").Value.ToString().Split('|').ToList();
-                    string Depend = xeConfig.Attribute("DepField").Value.ToString();
+                    List<string> ComField = xeConfig.Attribute("CompareValue").Value.Split('|').ToList();
+                    string Depend = xeConfig.Attribute("DepField").Value;
                     var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // This mirrors ValType 2: a row fails when Field holds a listed value and
                     // DepField is blank. Example: with CompareValue "A|B", Field "B" and DepField
                     // "" fails, while Field "C" passes whatever DepField holds.
-                    var ResultErrorRows = from q in ResultBaseRows where ComField.Contains(q.Attribute(Field).Value.ToString().Trim()) && q.Attribute(Depend).Value.ToString().Trim() == "" select q;
+                    var ResultErrorRows = from q in ResultBaseRows where ComField.Contains(q.Attribute(Field).Value.Trim()) && q.Attribute(Depend).Value.Trim() == "" select q;
                     var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
                     if (ResultErrorPE.Count() > 0)
                     {
@@ -495,7 +495,7 @@ namespace CommonClass
                     #region Mandatory Check
                     string ManField = xeConfig.Attribute("ManField").Value;
                     var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
-                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
+                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.Trim() != "" && q.Attribute(ManField).Value.Trim() == "" select q;
                     var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
                     if (ResultErrorPE.Count() > 0)
                     {
@@ -535,7 +535,7 @@ namespace CommonClass
                     string ManField = xeConfig.Attribute("ManField").Value;
                     var ResultBaseRows = from q in readStagFile where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId select q;
                     // A filled Field requires a filled ManField, the same rule as FIM400.
-                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.ToString().Trim() != "" && q.Attribute(ManField).Value.ToString().Trim() == "" select q;
+                    var ResultErrorRows = from q in ResultBaseRows where q.Attribute(Field).Value.Trim() != "" && q.Attribute(ManField).Value.Trim() == "" select q;
                     var ResultErrorPE = (from x in ResultErrorRows select new { PE = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
                     if (ResultErrorPE.Count() > 0)
                     {
@@ -913,7 +913,7 @@ namespace CommonClass
                     // rows under the configured PreLnkBaseId.
                     var ResultErrorPE = (from q in ObjXDocStagging.Descendants("Row")
                                                       where q.Attribute("PreLnkBaseId").Value == PreLnkBaseId
-                                                      select q).Where(x => x.Attribute(Field).Value.ToString().Trim() == "")
+                                                      select q).Where(x => x.Attribute(Field).Value.Trim() == "")
                                                            .Select(x => new { PrimaryField = WebUtility.HtmlEncode(x.Attribute(PEField).Value) }).ToArray();
                     if (ResultErrorPE.Count() > 0)
                     {
