@@ -99,17 +99,17 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.Connection = ObjIdbconn;
            
 
             for (int ijk = 0; ijk < ParamStrQuery.Count(); ijk++)
             {
-                IDbCmdijk.CommandText = ParamStrQuery[ijk];
+                IDbCmd.CommandText = ParamStrQuery[ijk];
                 System.Data.Common.DbDataAdapter ObjAdap;
                 // No explicit Open is needed: DbDataAdapter.Fill opens a closed connection and
                 // closes it again afterwards.
-                ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);      
+                ObjAdap = ClsDataFactory.CreateAdapter(IDbCmd, ObjDatabaseType);      
 
                 // Table names are the query positions. Queries {q0, q1} give ObjDS.Tables["0"] and
                 // ObjDS.Tables["1"].
@@ -172,15 +172,15 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.Connection = ObjIdbconn;
 
 
             for (int ijk = 0; ijk < ParamStrQuery.Count(); ijk++)
             {
-                IDbCmdijk.CommandText = ParamStrQuery[ijk];
+                IDbCmd.CommandText = ParamStrQuery[ijk];
                 System.Data.Common.DbDataAdapter ObjAdap;
-                ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);                
+                ObjAdap = ClsDataFactory.CreateAdapter(IDbCmd, ObjDatabaseType);                
 
                 ObjAdap.Fill(ObjDS, ijk.ToString());                
 
@@ -210,12 +210,12 @@ namespace CommonClass
                 
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.CommandText = ParamStrQuery;
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.CommandText = ParamStrQuery;
+            IDbCmd.Connection = ObjIdbconn;
             System.Data.Common.DbDataAdapter ObjAdap;
             
-            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);
+            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmd, ObjDatabaseType);
            
             // With no table name given, Fill names the result table "Table".
             ObjAdap.Fill(ObjDS);            
@@ -247,10 +247,10 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.CommandText = ParamStrQuery;
-            IDbCmdijk.CommandType = CommandType.StoredProcedure;
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.CommandText = ParamStrQuery;
+            IDbCmd.CommandType = CommandType.StoredProcedure;
+            IDbCmd.Connection = ObjIdbconn;
 
             // The probe above always leaves the connection closed. It is opened here because
             // ExecuteNonQuery, unlike Fill, needs an open connection.
@@ -258,17 +258,17 @@ namespace CommonClass
             {
                 ObjIdbconn.Open();
             }
-            IDbDataParameter ObjPar = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar = IDbCmd.CreateParameter();
             // The name includes the "@" prefix. It must match the name the procedure and provider
             // expect.
             ObjPar.ParameterName = "@P_DATE";
 
             ObjPar.Value = Date;
 
-            IDbCmdijk.Parameters.Add(ObjPar);
+            IDbCmd.Parameters.Add(ObjPar);
             try
             {
-                IntNoRec = IDbCmdijk.ExecuteNonQuery();
+                IntNoRec = IDbCmd.ExecuteNonQuery();
             }
             finally
             {
@@ -303,10 +303,10 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.CommandText = ParamStrQuery;
-            IDbCmdijk.CommandType = CommandType.StoredProcedure;
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.CommandText = ParamStrQuery;
+            IDbCmd.CommandType = CommandType.StoredProcedure;
+            IDbCmd.Connection = ObjIdbconn;
 
             if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
             {
@@ -314,59 +314,59 @@ namespace CommonClass
             }
 
             //parameter 1
-            IDbDataParameter ObjPar1 = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar1 = IDbCmd.CreateParameter();
             ObjPar1.ParameterName = "requestId";
             ObjPar1.Value = requestId;
-            IDbCmdijk.Parameters.Add(ObjPar1);
+            IDbCmd.Parameters.Add(ObjPar1);
 
             //parameter 2
-            IDbDataParameter ObjPar2 = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar2 = IDbCmd.CreateParameter();
             ObjPar2.ParameterName = "securityToken";
             ObjPar2.Value = securityToken;
-            IDbCmdijk.Parameters.Add(ObjPar2);
+            IDbCmd.Parameters.Add(ObjPar2);
 
             //parameter 3
-            IDbDataParameter ObjPar3 = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar3 = IDbCmd.CreateParameter();
             ObjPar3.ParameterName = "reportName";
             ObjPar3.Value = reportName;
-            IDbCmdijk.Parameters.Add(ObjPar3);
+            IDbCmd.Parameters.Add(ObjPar3);
 
             //parameter 4
-            IDbDataParameter ObjPar4 = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar4 = IDbCmd.CreateParameter();
             ObjPar4.ParameterName = "userId";
             ObjPar4.Value = userId;
-            IDbCmdijk.Parameters.Add(ObjPar4);
+            IDbCmd.Parameters.Add(ObjPar4);
 
             //parameter 5
-            IDbDataParameter ObjPar5 = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar5 = IDbCmd.CreateParameter();
             ObjPar5.ParameterName = "reportDate";
             ObjPar5.Value = reportDate;
-            IDbCmdijk.Parameters.Add(ObjPar5);
+            IDbCmd.Parameters.Add(ObjPar5);
 
 
             //parameter 6
-            IDbDataParameter ObjPar6 = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar6 = IDbCmd.CreateParameter();
             // Output parameters need a Size so the provider can reserve room for the returned
             // value. Here it is 5 for statusCode, 500 for statusMessage and 8 for recordCount.
             ObjPar6.ParameterName = "statusCode";
             ObjPar6.Size = 5;
             ObjPar6.Direction = ParameterDirection.Output;
-            IDbCmdijk.Parameters.Add(ObjPar6);
+            IDbCmd.Parameters.Add(ObjPar6);
 
             //parameter 7
-            IDbDataParameter ObjPar7 = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar7 = IDbCmd.CreateParameter();
             ObjPar7.ParameterName = "statusMessage";
             ObjPar7.Size = 500;
             ObjPar7.Direction = ParameterDirection.Output;
-            IDbCmdijk.Parameters.Add(ObjPar7);
+            IDbCmd.Parameters.Add(ObjPar7);
 
 
             //parameter 8
-            IDbDataParameter ObjPar8 = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar8 = IDbCmd.CreateParameter();
             ObjPar8.ParameterName = "recordCount";
             ObjPar8.Direction = ParameterDirection.Output;
             ObjPar8.Size = 8;
-            IDbCmdijk.Parameters.Add(ObjPar8);
+            IDbCmd.Parameters.Add(ObjPar8);
 
 
 
@@ -374,7 +374,7 @@ namespace CommonClass
             {
                 // Output values are filled in only once execution completes, so they are read after
                 // this call.
-                IntNoRec = IDbCmdijk.ExecuteNonQuery();
+                IntNoRec = IDbCmd.ExecuteNonQuery();
 
                 // Each ref argument is overwritten only when the procedure returns a non-NULL value.
                 // Otherwise it keeps whatever the caller passed in.
@@ -470,12 +470,12 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.CommandText = ParamStrQuery;
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.CommandText = ParamStrQuery;
+            IDbCmd.Connection = ObjIdbconn;
             System.Data.Common.DbDataAdapter ObjAdap;
 
-            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);
+            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmd, ObjDatabaseType);
             
             
             ObjAdap.Fill(ObjDS);            
@@ -505,9 +505,9 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.CommandText = ParamStrQuery;           
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.CommandText = ParamStrQuery;           
+            IDbCmd.Connection = ObjIdbconn;
 
             if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
             {
@@ -516,7 +516,7 @@ namespace CommonClass
 
             try
             {
-                objValue = IDbCmdijk.ExecuteScalar();
+                objValue = IDbCmd.ExecuteScalar();
             }
             finally
             {
@@ -597,9 +597,9 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.CommandText = ParamStrQuery;            
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.CommandText = ParamStrQuery;            
+            IDbCmd.Connection = ObjIdbconn;
 
             if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
             {
@@ -608,7 +608,7 @@ namespace CommonClass
 
             try
             {
-                IntNoRec = IDbCmdijk.ExecuteNonQuery();
+                IntNoRec = IDbCmd.ExecuteNonQuery();
             }
             finally
             {
@@ -838,26 +838,26 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
             switch (ObjDatabaseType)
             {
                 case DatabaseType.Oracle:
                     // On Oracle, tabs lists only tables owned by the connected user.
-                    IDbCmdijk.CommandText = "select table_name from tabs";
+                    IDbCmd.CommandText = "select table_name from tabs";
                     break;
                 case DatabaseType.SQLServer:
                     // On SQL Server, INFORMATION_SCHEMA.TABLES lists views as well as tables.
-                    IDbCmdijk.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES";
+                    IDbCmd.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES";
                     break;
                 default:
 
                     break;
             }
             
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCmd.Connection = ObjIdbconn;
             System.Data.Common.DbDataAdapter ObjAdap;
 
-            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);   
+            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmd, ObjDatabaseType);   
             
             ObjAdap.Fill(ObjDS);
             
@@ -933,7 +933,7 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
 
             switch (ObjDatabaseType)
             {
@@ -941,27 +941,27 @@ namespace CommonClass
                     // Both sides are upper-cased, so "orders" matches ORDERS. all_tab_columns
                     // covers every schema the user can see, so same-named tables in several
                     // schemas all contribute rows.
-                    IDbCmdijk.CommandText = "select column_name from all_tab_columns where upper(table_name) =upper(:TableName)";
+                    IDbCmd.CommandText = "select column_name from all_tab_columns where upper(table_name) =upper(:TableName)";
                     break;
                 case DatabaseType.SQLServer:
-                    IDbCmdijk.CommandText = "select column_name from information_schema.columns where Upper(table_name) = Upper(@TableName)";
+                    IDbCmd.CommandText = "select column_name from information_schema.columns where Upper(table_name) = Upper(@TableName)";
                     break;
                 default:
 
                     break;
             }
-            IDbDataParameter ObjParTableName = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjParTableName = IDbCmd.CreateParameter();
             // Oracle writes the placeholder as :TableName in the SQL but takes the parameter name
             // without the colon. SQL Server keeps the "@" in both places.
             ObjParTableName.ParameterName = ObjDatabaseType == DatabaseType.Oracle ? "TableName" : "@TableName";
             // A null table name is sent as DBNull. upper(NULL) matches nothing, so the result is
             // empty.
             ObjParTableName.Value = (object)ParamTableName ?? DBNull.Value;
-            IDbCmdijk.Parameters.Add(ObjParTableName);
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCmd.Parameters.Add(ObjParTableName);
+            IDbCmd.Connection = ObjIdbconn;
             System.Data.Common.DbDataAdapter ObjAdap;
 
-            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);
+            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmd, ObjDatabaseType);
             
             ObjAdap.Fill(ObjDS);
 
@@ -1261,9 +1261,9 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.CommandText = "select max(" + ColumnName + ") AS Id FROM " + TableName;
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.CommandText = "select max(" + ColumnName + ") AS Id FROM " + TableName;
+            IDbCmd.Connection = ObjIdbconn;
 
             if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
             {
@@ -1272,7 +1272,7 @@ namespace CommonClass
 
             try
             {
-                object ObjMaxId = IDbCmdijk.ExecuteScalar();
+                object ObjMaxId = IDbCmd.ExecuteScalar();
                 id = ObjMaxId == DBNull.Value ? 0 : Convert.ToInt32(ObjMaxId);
             }
             finally
@@ -1306,18 +1306,18 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
-            IDbCmdijk.CommandType = CommandType.StoredProcedure;
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCmd.CommandType = CommandType.StoredProcedure;
 
-            IDbCmdijk.CommandText = ParamStrSPNeme;
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCmd.CommandText = ParamStrSPNeme;
+            IDbCmd.Connection = ObjIdbconn;
 
-            IDbDataParameter ObjPar = IDbCmdijk.CreateParameter();
+            IDbDataParameter ObjPar = IDbCmd.CreateParameter();
             ObjPar.ParameterName = "@P_DATE";
 
             ObjPar.Value = RptDate;
 
-            IDbCmdijk.Parameters.Add(ObjPar);
+            IDbCmd.Parameters.Add(ObjPar);
             
             if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
             {
@@ -1326,7 +1326,7 @@ namespace CommonClass
 
             try
             {
-                IntNoRec = IDbCmdijk.ExecuteNonQuery();
+                IntNoRec = IDbCmd.ExecuteNonQuery();
             }
             finally
             {
@@ -1364,10 +1364,10 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
 
-            IDbCmdijk.CommandText = ObjStrLocCondQuery;
-            IDbCmdijk.Connection = ObjIdbconn;
+            IDbCmd.CommandText = ObjStrLocCondQuery;
+            IDbCmd.Connection = ObjIdbconn;
 
             // Opening the connection before Fill keeps it open after Fill. The statement loop then
             // reuses the same connection instead of reopening it.
@@ -1379,7 +1379,7 @@ namespace CommonClass
             DataSet objDS = new DataSet();
             System.Data.Common.DbDataAdapter ObjAdap;
 
-            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);
+            ObjAdap = ClsDataFactory.CreateAdapter(IDbCmd, ObjDatabaseType);
             
             try
             {
@@ -1404,12 +1404,12 @@ namespace CommonClass
                 // earlier statements applied.
                 foreach (string item in ObjLstStrLocQuery)
                 {
-                    IDbCmdijk.CommandText = item;
+                    IDbCmd.CommandText = item;
                     if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
                     {
                         ObjIdbconn.Open();
                     }
-                    ObjLstIntNoRec.Add(IDbCmdijk.ExecuteNonQuery());                
+                    ObjLstIntNoRec.Add(IDbCmd.ExecuteNonQuery());                
                 }
                 DicQueryId.Add(1, ObjLstIntNoRec);
             }
@@ -1449,19 +1449,19 @@ namespace CommonClass
                 throw new Exception("Connection Failed (" + ex.Message + ")");
             }
 
-            IDbCommand IDbCmdijk = ClsDataFactory.CreateCommand(ObjDatabaseType);
+            IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
             try
             {
                 foreach (ClsConditionalQuery objConQue in ObjDicStrStrLocQueries)
                 {
-                    IDbCmdijk.Connection = ObjIdbconn;
+                    IDbCmd.Connection = ObjIdbconn;
                 
                     // An item with a condition query only records an entry when that query returns
                     // rows. When it returns none, nothing is added; immediate mode runs its statements
                     // below, and deferred mode leaves them to the all-or-nothing pass.
                     if (objConQue.PropPubStrCondQuery != null)
                     {
-                        IDbCmdijk.CommandText = objConQue.PropPubStrCondQuery;
+                        IDbCmd.CommandText = objConQue.PropPubStrCondQuery;
                         // The connection is opened before Fill, so Fill leaves it open. The statements
                         // that follow then run on that same connection.
                         if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
@@ -1471,7 +1471,7 @@ namespace CommonClass
                         DataSet objDS = new DataSet();
                         System.Data.Common.DbDataAdapter ObjAdap;
 
-                        ObjAdap = ClsDataFactory.CreateAdapter(IDbCmdijk, ObjDatabaseType);
+                        ObjAdap = ClsDataFactory.CreateAdapter(IDbCmd, ObjDatabaseType);
                     
                         ObjAdap.Fill(objDS);
                         // Any row at all counts as the condition being met. The row values are never
@@ -1495,13 +1495,13 @@ namespace CommonClass
                     {                    
                         foreach (string strQueryAtomic in objConQue.PropPubStrExeQuery)
                         {
-                            IDbCmdijk.CommandText = strQueryAtomic;
+                            IDbCmd.CommandText = strQueryAtomic;
 
                             if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
                             {
                                 ObjIdbconn.Open();
                             }
-                            ObjLstIntNoRec.Add(IDbCmdijk.ExecuteNonQuery());
+                            ObjLstIntNoRec.Add(IDbCmd.ExecuteNonQuery());
                         }
                         continue;
                     }
@@ -1532,12 +1532,12 @@ namespace CommonClass
                             List<int> ObjLstIntNoRec = new List<int>();
                             foreach (string strQueryAtomic in objConQue.PropPubStrExeQuery)
                             {
-                                IDbCmdijk.CommandText = strQueryAtomic;
+                                IDbCmd.CommandText = strQueryAtomic;
                                 if (ObjIdbconn.State == ConnectionState.Closed && ObjIdbconn != null)
                                 {
                                     ObjIdbconn.Open();
                                 }
-                                ObjLstIntNoRec.Add(IDbCmdijk.ExecuteNonQuery());
+                                ObjLstIntNoRec.Add(IDbCmd.ExecuteNonQuery());
                             }
                             objtemp.Add(new ClsConditionalReturn { PropPubStrQueryId = objConQue.PropPubStrQueryId, PropPubIntQueryStatus = 1, PropPubIntNoOfRowsAffected = ObjLstIntNoRec });                        
                         }
