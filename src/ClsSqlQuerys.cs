@@ -47,23 +47,23 @@ namespace CommonClass
             try
             {
                 string StrConnectionString, StrProviderType;
-                string BoolIsActive;
+                string StrIsActive;
                 // The three parts are joined with no separator. RepositoryPath and XmlDataBasePath
                 // must end with a path separator themselves. The file is reloaded on every call.
-                XDocument XDocXWorkflowDetails = XDocument.Load(ConfigurationSettings.AppSettings["RepositoryPath"] + ConfigurationSettings.AppSettings["XmlDataBasePath"] + "XML_Providers.xml");
+                XDocument XDocProviders = XDocument.Load(ConfigurationSettings.AppSettings["RepositoryPath"] + ConfigurationSettings.AppSettings["XmlDataBasePath"] + "XML_Providers.xml");
                 // The match is a string comparison with ProviderId.ToString(), so an attribute
                 // "007" does not match 7. With duplicate ids, the first Row wins. Every Row must
                 // carry a ProviderId attribute for the lookup to get past it.
-                var DRXEle = XDocXWorkflowDetails.Descendants("Row").Where(xml2 => xml2.Attribute("ProviderId").Value == ProviderId.ToString()).FirstOrDefault();
+                var DRXEle = XDocProviders.Descendants("Row").Where(dr => dr.Attribute("ProviderId").Value == ProviderId.ToString()).FirstOrDefault();
                 
                 // The stored connection string is passed through EncryptDecrypt.Decrypt before
                 // use. An unknown ProviderId leaves DRXEle null, and this line throws. That error
                 // reaches the caller through the wrapper below.
-                StrConnectionString = EncryptDecrypt.Decrypt((string)DRXEle.Element("ConnectionString").Value, "YOUR_CONNECTION_STRING_KEY");
+                StrConnectionString = EncryptDecrypt.Decrypt(DRXEle.Element("ConnectionString").Value, "YOUR_CONNECTION_STRING_KEY");
                 StrProviderType = DRXEle.Attribute("ProviderType").Value;
-                BoolIsActive = DRXEle.Attribute("IsActive").Value;
+                StrIsActive = DRXEle.Attribute("IsActive").Value;
                 
-                return new string[] { StrConnectionString, StrProviderType, BoolIsActive };
+                return new string[] { StrConnectionString, StrProviderType, StrIsActive };
             }
             catch (Exception ex)
             {
@@ -1288,7 +1288,7 @@ namespace CommonClass
         }
 
 
-        public int FunPubStaReturnExecuteNonQuery_SP(string ParamStrSPNeme,string RptDate)
+        public int FunPubStaReturnExecuteNonQuery_SP(string ParamStrSPName,string RptDate)
         {
             int IntNoRec = 0;            
             string StrConnectionString = this.FunPriStaGetConnectionString();            
@@ -1309,7 +1309,7 @@ namespace CommonClass
             IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
             IDbCmd.CommandType = CommandType.StoredProcedure;
 
-            IDbCmd.CommandText = ParamStrSPNeme;
+            IDbCmd.CommandText = ParamStrSPName;
             IDbCmd.Connection = ObjIdbconn;
 
             IDbDataParameter ObjPar = IDbCmd.CreateParameter();
@@ -1430,7 +1430,7 @@ namespace CommonClass
         /// with status -1 and a null count list. With ObjBoolInsertSatisfiedQueries true, the
         /// returned list only ever holds these -1 entries.
         /// </summary>
-        public List<ClsConditionalReturn> FunPubConditionalExecuteNonQuery(List<ClsConditionalQuery> ObjDicStrStrLocQueries, bool ObjBoolInsertSatisfiedQueries)
+        public List<ClsConditionalReturn> FunPubConditionalExecuteNonQuery(List<ClsConditionalQuery> ObjLstLocQueries, bool ObjBoolInsertSatisfiedQueries)
         {
             List<ClsConditionalReturn> ObjLstCondRtnQueries = new List<ClsConditionalReturn>();
 
@@ -1452,7 +1452,7 @@ namespace CommonClass
             IDbCommand IDbCmd = ClsDataFactory.CreateCommand(ObjDatabaseType);
             try
             {
-                foreach (ClsConditionalQuery objConQue in ObjDicStrStrLocQueries)
+                foreach (ClsConditionalQuery objConQue in ObjLstLocQueries)
                 {
                     IDbCmd.Connection = ObjIdbconn;
                 
@@ -1527,7 +1527,7 @@ namespace CommonClass
                         // This loop runs the statements of every item, including items that have a
                         // condition query. Each item is reported with status 1 and its per-statement
                         // counts.
-                        foreach (ClsConditionalQuery objConQue in ObjDicStrStrLocQueries)
+                        foreach (ClsConditionalQuery objConQue in ObjLstLocQueries)
                         {
                             List<int> ObjLstIntNoRec = new List<int>();
                             foreach (string strQueryAtomic in objConQue.PropPubStrExeQuery)
